@@ -3,7 +3,6 @@ using UnityEngine.SceneManagement;
 using DarkTonic.MasterAudio;
 using DG.Tweening;
 using System;
-using CI.QuickSave;
 
 using UnityEngine.UI;
 /// <summary>

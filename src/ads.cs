@@ -1,6 +1,5 @@
 using UnityEngine;
 using com.brirevio.sdk;
-using TMPro;
 using DG.Tweening;
 public class ads : MonoBehaviour
 {

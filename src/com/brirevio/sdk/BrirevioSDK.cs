@@ -74,6 +74,7 @@ namespace com.brirevio.sdk
 
         public void AgeAppropriateTips()
         {
+            sdkObj.Call("AgeAppropriateTips");
         }
 
         public void Login()

@@ -1,0 +1,80 @@
+// Stand-in for Unity's UI (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events): colours,
+// buttons and click events. There is no UI layout here, so a UI raycast finds nothing and the host
+// reaches buttons through Button.OnPointerClick.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public class UnityEvent
+    {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) => listeners.Add(call);
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in listeners.ToArray()) call();
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class EventSystem : MonoBehaviour
+    {
+        /// <summary>The enabled EventSystem.</summary>
+        public static EventSystem current
+        {
+            get
+            {
+                foreach (EventSystem e in FindObjectsOfType<EventSystem>())
+                    if (e.enabled) return e;
+                return null;
+            }
+        }
+
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { }
+    }
+
+    public class PointerEventData
+    {
+        public Vector2 position { get; set; }
+        public PointerEventData(EventSystem eventSystem) { }
+    }
+
+    public struct RaycastResult { }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour
+    {
+        public Color color { get; set; } = new Color(1, 1, 1, 1);
+    }
+
+    public class Image : Graphic { }
+
+    public class Text : Graphic
+    {
+        public string text;
+    }
+
+    public struct ColorBlock
+    {
+        public Color normalColor;
+    }
+
+    public class Button : MonoBehaviour
+    {
+        public bool interactable = true;
+        public ColorBlock colors;
+        public Events.UnityEvent onClick = new Events.UnityEvent();
+
+        /// <summary>Invokes onClick only when the button is active and interactable, as Unity's does.</summary>
+        public void OnPointerClick(EventSystems.PointerEventData eventData)
+        {
+            if (isActiveAndEnabled && interactable) onClick.Invoke();
+        }
+    }
+}

@@ -1,0 +1,44 @@
+// Drives the game as a player does: the example's scenes, the host's frames and the player's commands.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    readonly string prefs = Path.GetTempFileName();
+    protected readonly StringWriter output = new StringWriter();
+    readonly TextWriter console = Console.Out;
+
+    protected GameTest()
+    {
+        Console.SetOut(output);
+        Host.Reset();
+        Host.SetPrefsFile(prefs);
+        Scenes.AddAll();
+    }
+
+    /// <summary>Starts the game from the boot scene and lets its first level come in.</summary>
+    protected void Start()
+    {
+        Host.LoadScene(Scenes.Boot);
+        Host.Run(Player.CommandTime);
+    }
+
+    protected void Play(params string[] commands)
+    {
+        foreach (string command in commands) Assert.True(Player.Command(command), command);
+    }
+
+    protected static T Find<T>(string name) where T : Component =>
+        Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), c => c.name == name);
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        Host.Reset();
+        File.Delete(prefs);
+    }
+}
