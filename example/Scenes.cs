@@ -245,7 +245,7 @@ public static class Scenes
     // ---- Levels -----------------------------------------------------------------------------
 
     /// <summary>Level 1: one block; left it shakes, right it slides 4, dropping its pin on the way.</summary>
-    static void BuildLevel1()
+    public static void BuildLevel1()
     {
         Board(5, 4);
         SlidingBlock("Block", -2, 0);

@@ -27,6 +27,21 @@ public abstract class GameTest : IDisposable
         Host.Run(Player.CommandTime);
     }
 
+    /// <summary>Starts again on the same prefs file, as a new run of the game would.</summary>
+    protected void Restart()
+    {
+        Host.Reset();
+        Host.SetPrefsFile(prefs);
+        Scenes.AddAll();
+        Start();
+    }
+
+    protected static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+
+    protected void ClearOutput() => output.GetStringBuilder().Clear();
+
+    protected int Count(string text) => output.ToString().Split(text).Length - 1;
+
     protected void Play(params string[] commands)
     {
         foreach (string command in commands) Assert.True(Player.Command(command), command);

@@ -1,0 +1,182 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The rules that the jobs rest on.</summary>
+public class RuleTests : GameTest
+{
+    /// <summary>Drags the level 1 block at a viewport angle and tells where it went.</summary>
+    Direction SwipeAt(float degrees)
+    {
+        Restart();
+        Transform block = Find<ElementManager>("Block").transform;
+        Vector2 start = Camera.main.WorldToScreenPoint(block.position);
+        double radians = degrees * Math.PI / 180;
+        Vector2 end = start + new Vector2((float)Math.Cos(radians) * 108, (float)Math.Sin(radians) * 192);
+        Host.SetPointer(start, true);
+        Host.Frame();
+        Host.SetPointer(end, true);
+        Host.Frame();
+        Host.SetPointer(end, false);
+        Host.Run(1);
+        Vector3 moved = block.position - new Vector3(-2, 0, block.position.z);
+        return moved.x > 0 ? Direction.Right : moved.y > 0 ? Direction.Up : moved.y < 0 ? Direction.Down
+            : Output().Contains("block-blocked") ? Direction.Left : Direction.None;
+    }
+
+    string Output() => output.ToString();
+
+    [Fact]
+    public void Swipe_angle_bands_pick_the_direction()
+    {
+        Assert.Equal(Direction.Right, SwipeAt(34));
+        Assert.Equal(Direction.Up, SwipeAt(36));
+        Assert.Equal(Direction.Up, SwipeAt(144));
+        Assert.Equal(Direction.Left, SwipeAt(146));
+        Assert.Equal(Direction.Left, SwipeAt(-146));
+        Assert.Equal(Direction.Down, SwipeAt(-144));
+        Assert.Equal(Direction.Down, SwipeAt(-36));
+        Assert.Equal(Direction.Right, SwipeAt(-34));
+    }
+
+    [Fact]
+    public void A_pins_free_distance_takes_off_0_4_and_rounds_halves_to_even()
+    {
+        Start();
+        PinManager pin = Find<PinManager>("Pin");
+        Transform wall = Find<BoxCollider>("InsideWallLeft").transform;
+        foreach ((float gap, int cells) in new[] { (2.3f, 2), (2.9f, 2), (3.9f, 4), (0.6f, 0) })
+        {
+            wall.position = pin.transform.position - new Vector3(gap + 0.05f, 0, 0);
+            Assert.Equal(cells, pin.Check(Direction.Right));
+        }
+        Assert.Equal(999, pin.Check(Direction.Up));
+    }
+
+    [Fact]
+    public void Pattern_numbers_and_wall_sides_cycle_with_a_quarter_turn()
+    {
+        GameObject piece = new GameObject("Piece");
+        PatternChecker checker = piece.AddComponent<PatternChecker>();
+        string[] from = { "1", "2", "3", "4", "5", "6", "7", "8", "9", "0", "x" };
+        string[] to = { "2", "3", "4", "1", "6", "7", "8", "5", "0", "9", "x" };
+        for (int i = 0; i < from.Length; i++)
+        {
+            checker.patternNumber = from[i];
+            checker.ChangePatternAfterRotation();
+            Assert.Equal(to[i], checker.patternNumber);
+        }
+
+        piece.AddComponent<BoxCollider>();
+        WallManager wall = piece.AddComponent<WallManager>();
+        wall.side = Direction.Up;
+        Direction[] turns = { Direction.Right, Direction.Down, Direction.Left, Direction.Up };
+        foreach (Direction side in turns)
+        {
+            wall.ChangeSidesAfterRotation();
+            Assert.Equal(side, wall.side);
+        }
+        wall.side = Direction.None;
+        wall.ChangeSidesAfterRotationEditor();
+        Assert.Equal(Direction.None, wall.side);
+        Assert.Contains("no side", Output());
+    }
+
+    [Fact]
+    public void Patterns_parse_their_digits_and_match_either_way()
+    {
+        PatternManager patterns = new GameObject("Patterns").AddComponent<PatternManager>();
+        Assert.Equal((321, 21, 0, 0), (patterns.ReverseInt(123), patterns.ReverseInt(120), patterns.ReverseInt(0), patterns.ReverseInt(-5)));
+
+        patterns.AddPattern("0");
+        patterns.AddPattern("1");
+        patterns.AddPattern("2");
+        patterns.EndOfPattern();
+        Assert.Equal(12, Assert.Single(patterns.patterns));
+        Assert.True(patterns.CheckIfContains(21));
+        Assert.False(patterns.CheckIfContains(13));
+        Assert.Throws<FormatException>(() => patterns.EndOfPattern());
+    }
+
+    [Fact]
+    public void Deactivated_sounds_over_disconnected_and_activated_over_connected_once()
+    {
+        SolutionManager solution = new GameObject("Solution").AddComponent<SolutionManager>();
+        solution.WillPlayHighlightSound();
+        solution.WillPlayActivatedSound();
+        solution.WillPlayUnHighlightSound();
+        solution.WillPlayDeActivatedSound();
+        solution.PlayHiglightSound();
+        solution.PlayUnHiglightSound();
+        solution.PlayHiglightSound();
+        solution.PlayUnHiglightSound();
+        Assert.Equal("[sound] block-activated\n[sound] block-deactivated\n", Output().Replace("\r", ""));
+
+        solution.WillPlayHighlightSound();
+        solution.WillPlayUnHighlightSound();
+        solution.PlayHiglightSound();
+        solution.PlayUnHiglightSound();
+        Assert.EndsWith("[sound] line-connected\n[sound] line-disconnected\n", Output().Replace("\r", ""));
+    }
+
+    [Fact]
+    public void Level_ends_wrap_past_the_last_level_and_before_the_first_once_finished()
+    {
+        PlayerPrefs.SetInt("currentLevel", 3);
+        PlayerPrefs.SetInt("reachedLevel", 4);
+        Start();
+        Play("click Menu", "click Next");
+        Assert.Equal("1", Scene);
+        Assert.Equal(3, PlayerPrefs.GetInt("currentLevel"));
+
+        PlayerPrefs.SetInt("finished", 1);
+        PlayerPrefs.SetInt("howManyLevels", 3);
+        PlayerPrefs.SetInt("currentLevel", 1);
+        Restart();
+        Play("click Menu");
+        Assert.True(Scenes.Buttons[2].interactable);
+        Play("click Previous");
+        Assert.Equal("3", Scene);
+    }
+
+    [Fact]
+    public void Level_changers_enable_next_below_the_reached_level_and_previous_past_level_1()
+    {
+        PlayerPrefs.SetInt("currentLevel", 2);
+        PlayerPrefs.SetInt("reachedLevel", 2);
+        Start();
+        LevelChanger next = Scenes.Buttons[1].GetComponent<LevelChanger>();
+        Scenes.Buttons[1].interactable = false;
+        next.UpdateButtonState();
+        Assert.False(Scenes.Buttons[1].interactable);
+        PlayerPrefs.SetInt("reachedLevel", 3);
+        next.UpdateButtonState();
+        Assert.True(Scenes.Buttons[1].interactable);
+        PlayerPrefs.SetInt("reachedLevel", 1);
+        next.UpdateButtonState();
+        Assert.True(Scenes.Buttons[1].interactable);
+
+        Scenes.Buttons[2].GetComponent<LevelChanger>().UpdateButtonState();
+        Assert.True(Scenes.Buttons[2].interactable);
+    }
+
+    [Fact]
+    public void Hex_colours_read_alpha_only_from_eight_digits_and_drop_their_prefixes()
+    {
+        GameObject holder = new GameObject("Holder");
+        holder.SetActive(false);
+        Func<string, Color>[] parsers =
+        {
+            ColorChanger.hexToColor, BlockerManager.hexToColor, SoundButton.hexToColor,
+            holder.AddComponent<InsidePin>().hexToColor, holder.AddComponent<LinesManager>().hexToColor,
+        };
+        foreach (Func<string, Color> parse in parsers)
+        {
+            Assert.Equal(new Color32(255, 128, 0, 128), (Color32)parse("#FF800080"));
+            Assert.Equal(new Color32(255, 128, 0, 255), (Color32)parse("0xFF8000"));
+            Assert.Equal(new Color32(255, 128, 0, 255), (Color32)parse("FF80008"));
+            Assert.Throws<ArgumentOutOfRangeException>(() => parse("FF80"));
+            Assert.Throws<FormatException>(() => parse("GG8000"));
+        }
+    }
+}
