@@ -96,10 +96,12 @@ public class BoardTests : GameTest
         Play("tap -4 -2");
         Assert.Equal(new Vector3(1, 3, 0), gate.position);
         Assert.False(GameManager.IsPaused());
+        Play("tap -4 -2");
+        Assert.Equal(new Vector3(1, 2, 0), gate.position);
 
         Play("swipe -4 -2 right", "tap -1 -2");
         Assert.Contains("block-wall-mover-empty-click", output.ToString());
-        Assert.Equal(new Vector3(1, 3, 0), gate.position);
+        Assert.Equal(new Vector3(1, 2, 0), gate.position);
         Assert.False(GameManager.IsPaused());
     }
 

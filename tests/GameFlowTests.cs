@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -44,9 +43,10 @@ public class GameFlowTests : GameTest
 
         PlayerPrefs.SetInt("currentLevel", 3);
         Restart();
-        Play("tap -4 -2", "swipe -2 2 right", "tap 3 0", "swipe -1 2 right", "wait 3");
+        Play("tap -4 -2", "swipe -2 2 right", "tap 3 0", "swipe -1 2 right", "wait 4");
         Assert.Equal("3", Scene);
-        Play("wait 5");
+        Assert.Equal(1, Find<Text>("EndText").color.a);
+        Play("wait 3");
         Assert.Equal("1", Scene);
         Assert.Equal(1, PlayerPrefs.GetInt("finished"));
         Assert.True(Object.FindObjectOfType<LevelManager>().IsGameFinished());
