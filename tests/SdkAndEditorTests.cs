@@ -25,22 +25,15 @@ public class SdkAndEditorTests : GameTest
         Assert.Empty(purchases);
 
         Java.com.brirevio.sdk.BrirevioSDK.Paid = true;
-        try
-        {
-            calls.Clear();
-            sdk.Pay("p1", "u1", new IPayListener(r => calls.Add("paid " + r.productId + " " + r.cpOrderId), m => calls.Add("pay failed")));
-            sdk.QueryInventory("u1", new IQueryListener(p => purchases = p, m => calls.Add("query failed")));
-            Host.Frame();
-            PurchaseInfo bought = Assert.Single(purchases);
-            Assert.Equal(("inapp", "cp-product", "product", ""), (bought.itemType, bought.cpOrderId, bought.productId, bought.extension));
-            sdk.ConsumePurchase(bought, consumed);
-            Host.Frame();
-            Assert.Equal(new[] { "paid p1 cp-p1", "consumed" }, calls);
-        }
-        finally
-        {
-            Java.com.brirevio.sdk.BrirevioSDK.Paid = false;
-        }
+        calls.Clear();
+        sdk.Pay("p1", "u1", new IPayListener(r => calls.Add("paid " + r.productId + " " + r.cpOrderId), m => calls.Add("pay failed")));
+        sdk.QueryInventory("u1", new IQueryListener(p => purchases = p, m => calls.Add("query failed")));
+        Host.Frame();
+        PurchaseInfo bought = Assert.Single(purchases);
+        Assert.Equal(("inapp", "cp-product", "product", ""), (bought.itemType, bought.cpOrderId, bought.productId, bought.extension));
+        sdk.ConsumePurchase(bought, consumed);
+        Host.Frame();
+        Assert.Equal(new[] { "paid p1 cp-p1", "consumed" }, calls);
     }
 
     static (Direction[] sides, string pattern, Vector3 pin, float angle) State(ElementManager block) => (

@@ -9,7 +9,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, OutQuad, OutBounce }
+    public enum Ease { Linear, OutQuad, OutBounce }
 
     public enum RotateMode { Fast, LocalAxisAdd }
 
@@ -56,12 +56,25 @@ namespace DG.Tweening
                 if (tween.Advance(deltaTime))
                 {
                     Remove(tween);
-                    if (tween.onComplete != null) tween.onComplete();
+                    Call(tween.onComplete);
                 }
             }
         }
 
         /// <summary>Drops every tween without running callbacks.</summary>
+        /// <summary>Runs a callback; an exception in it is logged and the step goes on, as in DOTween's safe mode.</summary>
+        internal static void Call(TweenCallback callback)
+        {
+            try
+            {
+                callback?.Invoke();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+            }
+        }
+
         internal static void Clear()
         {
             foreach (Tween tween in starting) tween.inPlay = false;
@@ -78,7 +91,7 @@ namespace DG.Tweening
 
         internal Ease ease = Ease.OutQuad;
         internal float delay;
-        internal int loops = 1; // -1: forever
+        internal int loops = 1;
         internal TweenCallback onComplete;
         internal bool inPlay;
 
@@ -116,7 +129,7 @@ namespace DG.Tweening
                 }
                 Apply((float)duration);
                 loopsDone++;
-                if (duration <= 0 || (loops >= 0 && loopsDone >= loops)) return true;
+                if (duration <= 0 || loopsDone >= loops) return true;
                 NewLoop();
             }
         }
@@ -135,7 +148,7 @@ namespace DG.Tweening
                     if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
                     t -= 2.625f / 2.75f;
                     return 7.5625f * t * t + 0.984375f;
-                default: // OutQuad, DOTween's default ease (also for Unset)
+                default: // OutQuad, DOTween's default ease
                     return -t * (t - 2);
             }
         }
@@ -230,7 +243,7 @@ namespace DG.Tweening
                 if (end && !slot.calledBack)
                 {
                     slot.calledBack = true;
-                    if (tween.onComplete != null) tween.onComplete();
+                    DOTween.Call(tween.onComplete);
                 }
             }
         }
@@ -252,7 +265,7 @@ namespace DG.Tweening
 
         public static T SetLoops<T>(this T tween, int loops) where T : Tween
         {
-            tween.loops = loops == 0 ? 1 : loops;
+            tween.loops = loops;
             return tween;
         }
 

@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public static class Host
     {
-        public const float FrameTime = 1 / 60f;
+        internal const float FrameTime = 1 / 60f;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -20,7 +20,8 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static bool building;
         static string sceneToLoad;
-        static float fixedTime;
+        static int frames, fixedSteps;
+        static bool awakening;
 
         /// <summary>True once the game called Application.Quit.</summary>
         public static bool QuitRequested { get; internal set; }
@@ -49,17 +50,19 @@ namespace UnityEngine
         /// <summary>Runs one frame of 1/60 s.</summary>
         public static void Frame()
         {
-            Time.time += FrameTime;
+            frames++;
+            Time.time = frames / 60f;
             StartPending();
-            while (fixedTime + 0.02f <= Time.time + 1e-5f)
+            // Five fixed steps of 0.02 s for every six frames of 1/60 s.
+            while (fixedSteps < frames * 5 / 6)
             {
-                fixedTime += 0.02f;
+                fixedSteps++;
                 Time.deltaTime = 0.02f;
-                foreach (MonoBehaviour b in Running()) b.Send("FixedUpdate");
+                Send("FixedUpdate");
             }
             Time.deltaTime = FrameTime;
             StartPending();
-            foreach (MonoBehaviour b in Running()) b.Send("Update");
+            Send("Update");
             foreach (Coroutine c in coroutines.ToList())
                 if (coroutines.Contains(c) && Time.time + 1e-5f >= c.resumeAt && !Advance(c)) coroutines.Remove(c);
             DG.Tweening.DOTween.Step(FrameTime);
@@ -104,7 +107,9 @@ namespace UnityEngine
             scenes.Clear();
             sceneToLoad = null;
             QuitRequested = false;
-            Time.time = fixedTime = 0;
+            Time.time = frames = fixedSteps = 0;
+            SceneManagement.SceneManager.active = null;
+            Java.com.brirevio.sdk.BrirevioSDK.Paid = false;
             Input.Clear();
             PlayerPrefs.Open(null);
             DG.Tweening.DOTween.Clear();
@@ -117,6 +122,13 @@ namespace UnityEngine
         static IEnumerable<MonoBehaviour> Running() =>
             objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>())
                 .Where(b => b.enabled && b.awoken).ToList();
+
+        /// <summary>Sends a message to each running behaviour that has started, checked at its turn.</summary>
+        static void Send(string message)
+        {
+            foreach (MonoBehaviour b in Running())
+                if (b.started && !b.destroyed && b.isActiveAndEnabled) b.Send(message);
+        }
 
         static void StartPending()
         {
@@ -131,20 +143,33 @@ namespace UnityEngine
         /// <summary>Runs the Awake that is due: components on objects active in the hierarchy.</summary>
         internal static void AwakePending()
         {
-            if (building) return;
+            if (building || awakening) return;
+            awakening = true;
             foreach (MonoBehaviour b in pendingAwake.ToList())
-            {
-                if (b.destroyed || b.awoken || !b.gameObject.activeInHierarchy) continue;
-                b.awoken = true;
-                pendingAwake.Remove(b);
-                b.Send("Awake");
-            }
+                if (!b.destroyed && !b.awoken && b.gameObject.activeInHierarchy) Awake(b);
+            awakening = false;
+        }
+
+        internal static void Awake(MonoBehaviour b)
+        {
+            b.awoken = true;
+            pendingAwake.Remove(b);
+            b.Send("Awake");
         }
 
         /// <summary>Steps a coroutine to its next yield; false once it ended.</summary>
         internal static bool Advance(Coroutine c)
         {
-            if (!c.routine.MoveNext()) return false;
+            try
+            {
+                if (!c.routine.MoveNext()) return false;
+            }
+            catch (Exception e)
+            {
+                // As in Unity, the exception is logged and the coroutine ends.
+                Debug.LogError(e);
+                return false;
+            }
             c.resumeAt = Time.time + (c.routine.Current is WaitForSeconds w ? w.seconds : 0.001f);
             return true;
         }
@@ -297,6 +322,10 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => new Scene { name = active };
 
         /// <summary>Loads at the end of the frame.</summary>
-        public static void LoadScene(string name) => Host.RequestLoad(name);
+        public static void LoadScene(string name)
+        {
+            if (Host.scenes.ContainsKey(name)) Host.RequestLoad(name);
+            else Debug.LogError("Scene '" + name + "' is not in the build");
+        }
     }
 }

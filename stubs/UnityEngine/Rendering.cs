@@ -58,15 +58,14 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
+        /// <summary>Nothing is drawn here.</summary>
+        public void Play() { }
     }
 
     /// <summary>Orthographic, looking along +z, unrotated, on the 1080x1920 screen.</summary>
     public class Camera : Behaviour
     {
         public Color backgroundColor { get; set; }
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5;
 
         public static Camera main

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
+    public enum Space { World }
 
     public class Transform : Component
     {
@@ -31,9 +31,6 @@ namespace UnityEngine
         }
 
         static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(a.x / b.x, a.y / b.y, a.z / b.z);
-
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -70,10 +67,6 @@ namespace UnityEngine
         /// <summary>A direct child by name, inactive ones included.</summary>
         public Transform Find(string name) => children.Find(c => c.name == name);
 
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            if (relativeTo == Space.World) rotation = Quaternion.Euler(eulers) * rotation;
-            else localRotation = localRotation * Quaternion.Euler(eulers);
-        }
+        public void Rotate(Vector3 eulers, Space relativeTo) => rotation = Quaternion.Euler(eulers) * rotation;
     }
 }

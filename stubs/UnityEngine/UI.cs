@@ -55,15 +55,9 @@ namespace UnityEngine.UI
 
     public class Image : Graphic { }
 
-    public class Text : Graphic
-    {
-        public string text;
-    }
+    public class Text : Graphic { }
 
-    public struct ColorBlock
-    {
-        public Color normalColor;
-    }
+    public struct ColorBlock { }
 
     public class Button : MonoBehaviour
     {
