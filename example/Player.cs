@@ -61,11 +61,17 @@ public static class Player
             "right" => new Vector2(108, 0),
             _ => throw new ArgumentException("direction: up, down, left or right"),
         };
+        Drag(start, start + drag);
+    }
+
+    /// <summary>Presses at one screen point, holds at the other, releases there: a frame each.</summary>
+    public static void Drag(Vector2 start, Vector2 end)
+    {
         Host.SetPointer(start, true);
         Host.Frame();
-        Host.SetPointer(start + drag, true);
+        Host.SetPointer(end, true);
         Host.Frame();
-        Host.SetPointer(start + drag, false);
+        Host.SetPointer(end, false);
         Host.Frame();
     }
 

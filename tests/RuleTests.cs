@@ -13,11 +13,7 @@ public class RuleTests : GameTest
         Vector2 start = Camera.main.WorldToScreenPoint(block.position);
         double radians = degrees * Math.PI / 180;
         Vector2 end = start + new Vector2((float)Math.Cos(radians) * 108, (float)Math.Sin(radians) * 192);
-        Host.SetPointer(start, true);
-        Host.Frame();
-        Host.SetPointer(end, true);
-        Host.Frame();
-        Host.SetPointer(end, false);
+        Player.Drag(start, end);
         Host.Run(1);
         Vector3 moved = block.position - new Vector3(-2, 0, block.position.z);
         return moved.x > 0 ? Direction.Right : moved.y > 0 ? Direction.Up : moved.y < 0 ? Direction.Down

@@ -36,12 +36,6 @@ public class SdkAndEditorTests : GameTest
         Assert.Equal(new[] { "paid p1 cp-p1", "consumed" }, calls);
     }
 
-    static (Direction[] sides, string pattern, Vector3 pin, float angle) State(ElementManager block) => (
-        System.Array.ConvertAll(block.GetWallManagers(), w => w.side),
-        block.GetPatternCheckers()[0].patternNumber,
-        block.GetComponentInChildren<PinManager>().transform.position,
-        block.transform.eulerAngles.z);
-
     [Fact]
     public void The_level_editors_turns_happen_at_once_and_carry_sides_patterns_and_pins()
     {
@@ -51,9 +45,10 @@ public class SdkAndEditorTests : GameTest
         Vector3 pin = block.GetComponentInChildren<PinManager>().transform.position;
 
         block.RotateEditor();
-        var turned = State(block);
-        Assert.Equal(new[] { Direction.Right, Direction.Left, Direction.Up, Direction.Down }, turned.sides);
-        Assert.Equal(("6", pin, 270f), (turned.pattern, turned.pin, turned.angle));
+        Assert.Equal(new[] { Direction.Right, Direction.Left, Direction.Up, Direction.Down },
+            System.Array.ConvertAll(block.GetWallManagers(), w => w.side));
+        Assert.Equal(("6", pin, 270f), (block.GetPatternCheckers()[0].patternNumber,
+            block.GetComponentInChildren<PinManager>().transform.position, block.transform.eulerAngles.z));
         Assert.Same(block.GetComponentInChildren<CorridorManager>().transform, block.GetComponentInChildren<PinManager>().transform.parent);
 
         Transform mesh = block.GetComponentInChildren<PinManager>().transform.Find("Mesh");
