@@ -3,7 +3,8 @@ using DG.Tweening;
 
 /// <summary>
 /// A cable (layer 14) that drives one wall between two places. Go moves the wall to its other place;
-/// the game stays paused until the move ends.
+/// the game stays paused until the move ends. A press that reaches several cables ends once: a move
+/// that ends after the level is already ending does nothing more.
 /// </summary>
 public class WallSwitcher : MonoBehaviour
 {
@@ -13,11 +14,13 @@ public class WallSwitcher : MonoBehaviour
     private bool isMoved = false;
     private Game_Manager gameManager;
     private SolutionManager solutionManager;
+    private LevelManager levelManager;
 
     void Awake()
     {
         gameManager = FindObjectOfType<Game_Manager>();
         solutionManager = FindObjectOfType<SolutionManager>();
+        levelManager = FindObjectOfType<LevelManager>();
     }
 
     public void Go()
@@ -29,6 +32,10 @@ public class WallSwitcher : MonoBehaviour
 
     void AfterMove()
     {
+        if (levelManager.IsLevelEnding())
+        {
+            return;
+        }
         solutionManager.Check();
         if (!solutionManager.IsWin())
         {

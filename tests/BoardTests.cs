@@ -106,6 +106,36 @@ public class BoardTests : GameTest
     }
 
     [Fact]
+    public void A_switch_press_that_reaches_two_cables_and_wins_wins_once()
+    {
+        Host.AddScene("1", () =>
+        {
+            Scenes.BuildLevel1();
+            Transform block = Object.FindObjectOfType<ElementManager>().transform;
+            block.Find("Corridor").gameObject.SetActive(false);
+            GameObject switchButton = new GameObject("Switch");
+            switchButton.transform.parent = block;
+            switchButton.transform.position = block.position;
+            SwitchButton press = switchButton.AddComponent<SwitchButton>();
+            press.up = press.down = true;
+            new GameObject("Button").AddComponent<button>().transform.parent = switchButton.transform;
+            foreach (float y in new[] { 2f, -2f })
+            {
+                GameObject cable = new GameObject("Cable") { layer = 14 };
+                cable.transform.position = new Vector3(-2, y, 0);
+                cable.AddComponent<BoxCollider>();
+                cable.AddComponent<WallSwitcher>().wall = new GameObject("Gate").transform;
+            }
+        });
+        Start();
+
+        Play("tap -2 0", "wait 3");
+        Assert.Equal(1, Count("end-level-hit"));
+        Assert.Equal("2", Scene);
+        Assert.Equal(2, PlayerPrefs.GetInt("currentLevel"));
+    }
+
+    [Fact]
     public void An_outside_switch_moves_its_cables_wall()
     {
         PlayerPrefs.SetInt("currentLevel", 3);
