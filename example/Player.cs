@@ -1,6 +1,7 @@
 // The player's part: turns typed commands into touches, key presses and button clicks, each
 // followed by the game time it needs, and shows what is on the board.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -19,11 +20,11 @@ public static class Player
         if (words.Length == 0) return true;
         switch (words[0])
         {
-            case "swipe" when words.Length == 4:
-                Swipe(Number(words[1]), Number(words[2]), words[3]);
+            case "swipe" when words.Length == 4 && Number(words[1], out float x) && Number(words[2], out float y) && Drags.TryGetValue(words[3], out Vector2 drag):
+                Swipe(x, y, drag);
                 break;
-            case "tap" when words.Length == 3:
-                Tap(Number(words[1]), Number(words[2]));
+            case "tap" when words.Length == 3 && Number(words[1], out float x) && Number(words[2], out float y):
+                Tap(x, y);
                 break;
             case "click" when words.Length == 2:
                 Click(words[1]);
@@ -32,8 +33,8 @@ public static class Player
                 Host.PressKey(KeyCode.Escape);
                 Host.Frame();
                 break;
-            case "wait" when words.Length == 2:
-                Host.Run(Number(words[1]));
+            case "wait" when words.Length == 2 && Number(words[1], out float seconds):
+                Host.Run(seconds);
                 return true;
             case "show":
                 Show();
@@ -45,22 +46,23 @@ public static class Player
         return true;
     }
 
-    static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
+    static bool Number(string word, out float number) => float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out number);
 
     static Vector2 Screen(float x, float y) => Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
 
-    /// <summary>Touches the board at a world point, drags a tenth of the screen that way, releases.</summary>
-    static void Swipe(float x, float y, string direction)
+    /// <summary>A swipe's drag in each direction: a tenth of the screen.</summary>
+    static readonly Dictionary<string, Vector2> Drags = new Dictionary<string, Vector2>
+    {
+        ["up"] = new Vector2(0, 192),
+        ["down"] = new Vector2(0, -192),
+        ["left"] = new Vector2(-108, 0),
+        ["right"] = new Vector2(108, 0),
+    };
+
+    /// <summary>Touches the board at a world point, drags that way, releases.</summary>
+    static void Swipe(float x, float y, Vector2 drag)
     {
         Vector2 start = Screen(x, y);
-        Vector2 drag = direction switch
-        {
-            "up" => new Vector2(0, 192),
-            "down" => new Vector2(0, -192),
-            "left" => new Vector2(-108, 0),
-            "right" => new Vector2(108, 0),
-            _ => throw new ArgumentException("direction: up, down, left or right"),
-        };
         Drag(start, start + drag);
     }
 

@@ -1,5 +1,5 @@
 // The scenes of the game, built in code as Unity would load them from scene files: the boot scene
-// with the persistent menu, and the levels "1" to "3". shared/DESIGN.md says what each must hold.
+// with the persistent menu, and the levels "1" to "4".
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -17,6 +17,7 @@ public static class Scenes
         Host.AddScene("1", BuildLevel1);
         Host.AddScene("2", BuildLevel2);
         Host.AddScene("3", BuildLevel3);
+        Host.AddScene("4", BuildLevel4);
     }
 
     static GameObject Make(string name, Transform parent, float x = 0, float y = 0, string tag = "Untagged", int layer = 0)
@@ -306,7 +307,12 @@ public static class Scenes
         outsideRotate.AddComponent<RotateButtonOutsider>();
         ButtonPart(outsideRotate.transform);
         Box(Make("BigCollider", outsideRotate.transform, 0, 0, "Untagged", 15), 1.8f, 1.8f);
+    }
 
+    /// <summary>Level 4, the last: level 1's layout again, and the end text that its win fades in.</summary>
+    static void BuildLevel4()
+    {
+        BuildLevel1();
         GameObject endText = Make("EndText", null);
         endText.AddComponent<Text>().color = new Color(1, 1, 1, 0);
         endText.AddComponent<EndText>();

@@ -41,10 +41,10 @@ public class GameFlowTests : GameTest
         Restart();
         Assert.Equal("2", Scene);
 
-        PlayerPrefs.SetInt("currentLevel", 3);
+        PlayerPrefs.SetInt("currentLevel", 4);
         Restart();
-        Play("tap -4 -2", "swipe -2 2 right", "tap 3 0", "swipe -1 2 right", "wait 4");
-        Assert.Equal("3", Scene);
+        Play("swipe -2 0 right", "wait 4");
+        Assert.Equal("4", Scene);
         Assert.Equal(1, Find<Text>("EndText").color.a);
         Play("wait 3");
         Assert.Equal("1", Scene);
@@ -138,10 +138,11 @@ public class GameFlowTests : GameTest
     [Fact]
     public void An_interstitial_follows_a_win_from_level_4_on()
     {
-        Host.AddScene("4", Scenes.BuildLevel1);
-        PlayerPrefs.SetInt("currentLevel", 3);
         Start();
-        Play("tap -4 -2", "swipe -2 2 right", "tap 3 0", "swipe -1 2 right", "wait 5");
+        Play("swipe -2 0 right", "wait 3", "swipe -2 2 right", "swipe -2 1 right", "swipe -2 -2 right", "wait 3");
+        Assert.Equal("3", Scene);
+        Assert.Equal(0, Count("BrirevioAds.interstitialAd"));
+        Play("tap -4 -2", "swipe -2 2 right", "tap 3 0", "swipe -1 2 right", "wait 3");
         Assert.Equal("4", Scene);
         Assert.Equal(1, Count("BrirevioAds.interstitialAd"));
     }

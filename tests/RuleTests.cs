@@ -118,21 +118,21 @@ public class RuleTests : GameTest
     [Fact]
     public void Level_ends_wrap_past_the_last_level_and_before_the_first_once_finished()
     {
-        PlayerPrefs.SetInt("currentLevel", 3);
-        PlayerPrefs.SetInt("reachedLevel", 4);
+        PlayerPrefs.SetInt("currentLevel", 4);
+        PlayerPrefs.SetInt("reachedLevel", 5);
         Start();
         Play("click Menu", "click Next");
         Assert.Equal("1", Scene);
-        Assert.Equal(3, PlayerPrefs.GetInt("currentLevel"));
+        Assert.Equal(4, PlayerPrefs.GetInt("currentLevel"));
 
         PlayerPrefs.SetInt("finished", 1);
-        PlayerPrefs.SetInt("howManyLevels", 3);
+        PlayerPrefs.SetInt("howManyLevels", 4);
         PlayerPrefs.SetInt("currentLevel", 1);
         Restart();
         Play("click Menu");
         Assert.True(Scenes.Buttons[2].interactable);
         Play("click Previous");
-        Assert.Equal("3", Scene);
+        Assert.Equal("4", Scene);
     }
 
     [Fact]
