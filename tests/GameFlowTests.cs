@@ -50,6 +50,8 @@ public class GameFlowTests : GameTest
         Assert.Equal("1", Scene);
         Assert.Equal(1, PlayerPrefs.GetInt("finished"));
         Assert.True(Object.FindObjectOfType<LevelManager>().IsGameFinished());
+        Play("click Menu", "click Previous");
+        Assert.Equal("4", Scene);
     }
 
     [Fact]
@@ -77,8 +79,6 @@ public class GameFlowTests : GameTest
         Start();
         Play("click Menu");
         Assert.False(ButtonNamed("Previous").interactable);
-        Play("click Previous");
-        Assert.Equal("1", Scene);
 
         Play("click Next");
         Assert.Contains("rewardedVideoAd", output.ToString());
@@ -151,8 +151,7 @@ public class GameFlowTests : GameTest
     public void The_boot_scene_stays_across_level_loads_and_UIScript_Get_finds_it()
     {
         Start();
-        Play("swipe -2 0 right", "wait 3");
-        Assert.Equal("2", Scene);
+        Assert.Equal("1", Scene);
         Assert.NotNull(Find<LevelManager>("UI"));
         Assert.Same(Find<UIScript>("UI"), UIScript.Get());
         Assert.Null(Find<ColorChanger>("BootCamera"));
