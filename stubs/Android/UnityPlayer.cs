@@ -14,7 +14,7 @@ namespace Java.android.app
 
 namespace Java.com.unity3d.player
 {
-    public class UnityPlayer
+    public static class UnityPlayer
     {
         public static readonly Java.android.app.Activity currentActivity = new Java.android.app.Activity();
     }

@@ -11,7 +11,7 @@ namespace DG.Tweening
 
     public enum Ease { Linear, OutQuad, OutBounce }
 
-    public enum RotateMode { Fast, LocalAxisAdd }
+    public enum RotateMode { LocalAxisAdd }
 
     public static class DOTween
     {
@@ -61,7 +61,6 @@ namespace DG.Tweening
             }
         }
 
-        /// <summary>Drops every tween without running callbacks.</summary>
         /// <summary>Runs a callback; an exception in it is logged and the step goes on, as in DOTween's safe mode.</summary>
         internal static void Call(TweenCallback callback)
         {
@@ -311,16 +310,13 @@ namespace DG.Tweening
             });
         }
 
-        /// <summary>LocalAxisAdd turns by endValue about the local axes from where it starts; Fast turns to endValue.</summary>
-        public static Tweener DOLocalRotate(this Transform transform, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        /// <summary>LocalAxisAdd turns by endValue about the local axes from where it starts.</summary>
+        public static Tweener DOLocalRotate(this Transform transform, Vector3 endValue, float duration, RotateMode mode)
         {
             return new Tweener(transform, duration, () =>
             {
                 Quaternion start = transform.localRotation;
-                if (mode == RotateMode.LocalAxisAdd)
-                    return t => transform.localRotation = start * Quaternion.Euler(endValue * t);
-                Quaternion end = Quaternion.Euler(endValue);
-                return t => transform.localRotation = t >= 1 ? end : Quaternion.SlerpUnclamped(start, end, t);
+                return t => transform.localRotation = start * Quaternion.Euler(endValue * t);
             });
         }
 

@@ -4,7 +4,7 @@ using System;
 
 namespace DarkTonic.MasterAudio
 {
-    public class MasterAudio
+    public static class MasterAudio
     {
         static bool muted;
 

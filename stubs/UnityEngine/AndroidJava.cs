@@ -53,8 +53,6 @@ namespace UnityEngine
         /// </summary>
         internal static object Dispatch(Type type, object target, string methodName, object[] args)
         {
-            // Call("m", null) hands a null array for params: that is one null argument.
-            args = args ?? new object[] { null };
             object[] javaArgs = new object[args.Length];
             for (int i = 0; i < args.Length; i++)
             {
@@ -107,13 +105,12 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// How a value handed from Java to C# looks: strings, primitives, proxies and handles as
-        /// they are, any other Java object wrapped in an AndroidJavaObject.
+        /// How a value handed from Java to C# looks: strings as they are, any other Java object
+        /// wrapped in an AndroidJavaObject.
         /// </summary>
         internal static object ToCSharp(object value)
         {
-            if (value == null || value is string || value.GetType().IsPrimitive
-                || value is AndroidJavaObject || value is AndroidJavaProxy)
+            if (value == null || value is string)
             {
                 return value;
             }
@@ -151,12 +148,6 @@ namespace UnityEngine
                 return FromJava<T>(field.GetValue(null));
             }
 
-            PropertyInfo property = type.GetProperty(fieldName, BindingFlags.Public | BindingFlags.Static);
-            if (property != null)
-            {
-                return FromJava<T>(property.GetValue(null));
-            }
-
             throw new MissingFieldException($"java.lang.NoSuchFieldError: no static field with name='{fieldName}' in class {type.FullName}");
         }
     }
@@ -180,7 +171,6 @@ namespace UnityEngine
         /// </summary>
         public virtual AndroidJavaObject Invoke(string methodName, object[] args)
         {
-            args = args ?? new object[0];
             object[] csArgs = new object[args.Length];
             for (int i = 0; i < args.Length; i++)
             {
@@ -191,8 +181,8 @@ namespace UnityEngine
             {
                 if (method.Name == methodName && method.GetParameters().Length == csArgs.Length)
                 {
-                    object result = method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, csArgs, null);
-                    return result == null ? null : result as AndroidJavaObject ?? new AndroidJavaObject(result);
+                    method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, csArgs, null);
+                    return null;
                 }
             }
 

@@ -121,20 +121,20 @@ namespace UnityEngine
 
         static IEnumerable<MonoBehaviour> Running() =>
             objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>())
-                .Where(b => b.enabled && b.awoken).ToList();
+                .Where(b => b.awoken).ToList();
 
         /// <summary>Sends a message to each running behaviour that has started, checked at its turn.</summary>
         static void Send(string message)
         {
             foreach (MonoBehaviour b in Running())
-                if (b.started && !b.destroyed && b.isActiveAndEnabled) b.Send(message);
+                if (b.started && !b.destroyed && b.gameObject.activeInHierarchy) b.Send(message);
         }
 
         static void StartPending()
         {
             foreach (MonoBehaviour b in Running().Where(b => !b.started))
             {
-                if (b.destroyed || b.started || !b.isActiveAndEnabled) continue;
+                if (b.destroyed || b.started || !b.gameObject.activeInHierarchy) continue;
                 b.started = true;
                 b.Send("Start");
             }
@@ -170,19 +170,13 @@ namespace UnityEngine
                 Debug.LogError(e);
                 return false;
             }
-            c.resumeAt = Time.time + (c.routine.Current is WaitForSeconds w ? w.seconds : 0.001f);
+            c.resumeAt = Time.time + ((WaitForSeconds)c.routine.Current).seconds;
             return true;
         }
 
         static void DestroyNow(Object o)
         {
-            if (o is Component c && !(o is Transform))
-            {
-                c.destroyed = true;
-                c.gameObject.components.Remove(c);
-                return;
-            }
-            GameObject g = o as GameObject ?? ((Component)o).gameObject;
+            GameObject g = o as GameObject;
             foreach (Transform child in g.transform.children.ToList()) DestroyNow(child.gameObject);
             g.transform.parent?.children.Remove(g.transform);
             g.destroyed = true;
@@ -205,7 +199,7 @@ namespace UnityEngine
         internal static bool pressed, wasPressed;
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static Vector3 mousePosition { get; internal set; }
-        public static bool multiTouchEnabled { get; set; } = true;
+        public static bool multiTouchEnabled { set { } }
 
         public static bool GetMouseButtonDown(int button) => button == 0 && pressed && !wasPressed;
         public static bool GetMouseButton(int button) => button == 0 && pressed;
@@ -228,7 +222,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static int targetFrameRate { get; set; }
+        public static int targetFrameRate { set { } }
         public static void Quit() => Host.QuitRequested = true;
 
         // There is no browser here: the URL is printed.
@@ -303,7 +297,7 @@ namespace UnityEngine
         {
             if (loaded.TryGetValue(path, out Material m)) return m;
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".mat");
-            if (type != typeof(Material) || !File.Exists(file)) return null;
+            if (!File.Exists(file)) return null;
             return loaded[path] = new Material { name = Path.GetFileName(path) };
         }
     }

@@ -14,7 +14,6 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center = Vector3.zero;
         public Vector3 size = Vector3.one;
 
         internal void WorldBox(out Vector3 min, out Vector3 max)
@@ -23,7 +22,7 @@ namespace UnityEngine
             max = -min;
             for (int i = 0; i < 8; i++)
             {
-                Vector3 corner = center + Vector3.Scale(size, new Vector3((i & 1) - 0.5f, ((i >> 1) & 1) - 0.5f, ((i >> 2) & 1) - 0.5f));
+                Vector3 corner = Vector3.Scale(size, new Vector3((i & 1) - 0.5f, ((i >> 1) & 1) - 0.5f, ((i >> 2) & 1) - 0.5f));
                 Vector3 w = transform.TransformPoint(corner);
                 for (int a = 0; a < 3; a++)
                 {
@@ -71,7 +70,7 @@ namespace UnityEngine
                 c.WorldBox(out Vector3 min, out Vector3 max);
                 float? d = Enter(origin, dir, min - grow, max + grow, hitFromInside);
                 if (d != null && d <= maxDistance)
-                    hits.Add(new RaycastHit { collider = c, distance = d.Value, point = origin + dir * d.Value });
+                    hits.Add(new RaycastHit { collider = c, distance = d.Value });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }

@@ -25,11 +25,10 @@ namespace UnityEngine
     {
         Material current;
         bool ownCopy;
-        public bool enabled { get; set; } = true;
+        public bool enabled { set { } }
 
         public Material sharedMaterial
         {
-            get => current;
             set { current = value; ownCopy = false; }
         }
 
@@ -73,7 +72,7 @@ namespace UnityEngine
             get
             {
                 foreach (Camera c in Object.FindObjectsOfType<Camera>())
-                    if (c.enabled && c.tag == "MainCamera") return c;
+                    if (c.tag == "MainCamera") return c;
                 return null;
             }
         }

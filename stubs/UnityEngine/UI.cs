@@ -23,23 +23,14 @@ namespace UnityEngine.EventSystems
 {
     public class EventSystem : MonoBehaviour
     {
-        /// <summary>The enabled EventSystem.</summary>
-        public static EventSystem current
-        {
-            get
-            {
-                foreach (EventSystem e in FindObjectsOfType<EventSystem>())
-                    if (e.enabled) return e;
-                return null;
-            }
-        }
+        public static EventSystem current => FindObjectOfType<EventSystem>();
 
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { }
     }
 
     public class PointerEventData
     {
-        public Vector2 position { get; set; }
+        public Vector2 position { set { } }
         public PointerEventData(EventSystem eventSystem) { }
     }
 
@@ -68,7 +59,7 @@ namespace UnityEngine.UI
         /// <summary>Invokes onClick only when the button is active and interactable, as Unity's does.</summary>
         public void OnPointerClick(EventSystems.PointerEventData eventData)
         {
-            if (isActiveAndEnabled && interactable) onClick.Invoke();
+            if (gameObject.activeInHierarchy && interactable) onClick.Invoke();
         }
     }
 }
