@@ -10,7 +10,7 @@ public class PatternManager : MonoBehaviour
     /// </summary>
     PatternChecker[] patternCheckers;
 
-    public List<int> patterns = new List<int>();
+    public List<string> patterns = new List<string>();
 
     public string tempNumber;
 
@@ -113,8 +113,11 @@ public class PatternManager : MonoBehaviour
 
     public bool CheckIfContains(int blockerPattern)
     {
-        // A path read from either end matches, so 12 and 21 count as the same pattern.
-        if (patterns.Contains(blockerPattern) || (patterns.Contains(ReverseInt(blockerPattern))))
+        // A path read from either end matches, so 12 and 21 count as the same pattern. Digits are
+        // compared as text, so a zero at either end counts.
+        char[] reversed = blockerPattern.ToString().ToCharArray();
+        System.Array.Reverse(reversed);
+        if (patterns.Contains(blockerPattern.ToString()) || (patterns.Contains(new string(reversed))))
         {
             return true;
         }
@@ -127,9 +130,8 @@ public class PatternManager : MonoBehaviour
     public void EndOfPattern()
     {
 
-        // int.Parse throws on an empty string, and a leading 0 is dropped, so "012" is stored as
-        // 12.
-        patterns.Add(int.Parse(tempNumber));
+        // The digits are stored as text, so "012" keeps its leading 0.
+        patterns.Add(tempNumber);
         tempNumber = "";
 
     }

@@ -73,7 +73,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void Patterns_parse_their_digits_and_match_either_way()
+    public void Patterns_keep_their_digits_zeros_too_and_match_either_way()
     {
         PatternManager patterns = new GameObject("Patterns").AddComponent<PatternManager>();
         Assert.Equal((321, 21, 0, 0), (patterns.ReverseInt(123), patterns.ReverseInt(120), patterns.ReverseInt(0), patterns.ReverseInt(-5)));
@@ -82,10 +82,9 @@ public class RuleTests : GameTest
         patterns.AddPattern("1");
         patterns.AddPattern("2");
         patterns.EndOfPattern();
-        Assert.Equal(12, Assert.Single(patterns.patterns));
-        Assert.True(patterns.CheckIfContains(21));
-        Assert.False(patterns.CheckIfContains(13));
-        Assert.Throws<FormatException>(() => patterns.EndOfPattern());
+        Assert.Equal("012", Assert.Single(patterns.patterns));
+        Assert.True(patterns.CheckIfContains(210));
+        Assert.False(patterns.CheckIfContains(12) || patterns.CheckIfContains(21) || patterns.CheckIfContains(13));
     }
 
     [Fact]
