@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading;
 using com.brirevio.sdk;
 using UnityEngine;
 using Xunit;
@@ -34,6 +35,14 @@ public class SdkAndEditorTests : GameTest
         sdk.ConsumePurchase(bought, consumed);
         Host.Frame();
         Assert.Equal(new[] { "paid p1 cp-p1", "consumed" }, calls);
+
+        // Java calls the listeners from its own thread while Update drains the queue.
+        int ran = 0;
+        Thread java = new Thread(() => { for (int i = 0; i < 20000; i++) sdk.RewardedVideoAd(new IAdsListener(() => ran++, () => ran++)); });
+        java.Start();
+        while (java.IsAlive) Host.Frame();
+        Host.Frame();
+        Assert.Equal(40000, ran);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,9 +33,9 @@ namespace com.brirevio.sdk
 
         /// <summary>
         /// Android callbacks add to this queue from the Java side, and Update removes from it on
-        /// the main thread.
+        /// the main thread; a concurrent queue lets both threads use it at once.
         /// </summary>
-        private Queue<Action> queue = new Queue<Action>(8);
+        private ConcurrentQueue<Action> queue = new ConcurrentQueue<Action>();
 
         public static BrirevioSDK GetInstance()
         {
@@ -204,12 +205,13 @@ namespace com.brirevio.sdk
 
         private void Update()
         {
-            // Count is checked again after each action, so anything queued during the drain runs
+            // The queue is tried again after each action, so anything queued during the drain runs
             // in the same frame. If an action throws, the remaining entries wait for the next
             // Update.
-            while (queue.Count > 0)
+            Action action;
+            while (queue.TryDequeue(out action))
             {
-                queue.Dequeue()();
+                action();
             }
         }
     }
