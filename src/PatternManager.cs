@@ -115,9 +115,10 @@ public class PatternManager : MonoBehaviour
     {
         // A path read from either end matches, so 12 and 21 count as the same pattern. Digits are
         // compared as text, so a zero at either end counts.
-        char[] reversed = blockerPattern.ToString().ToCharArray();
+        string pattern = blockerPattern.ToString();
+        char[] reversed = pattern.ToCharArray();
         System.Array.Reverse(reversed);
-        if (patterns.Contains(blockerPattern.ToString()) || (patterns.Contains(new string(reversed))))
+        if (patterns.Contains(pattern) || (patterns.Contains(new string(reversed))))
         {
             return true;
         }
