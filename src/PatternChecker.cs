@@ -74,18 +74,18 @@ public class PatternChecker : MonoBehaviour
 
         // Counts connectors that continued the path; with none, this piece ends the path and the
         // collected digits are stored.
-        int howManyWereNulls = 0;
+        int howManyContinued = 0;
 
         for (int i = 0; i < patternConnectors.Length; i++)
         {
 
             if (patternConnectors[i].CheckNext())
             {
-                howManyWereNulls++;
+                howManyContinued++;
             }
 
         }
-        if (howManyWereNulls == 0)
+        if (howManyContinued == 0)
         {
             EndOfPattern();
         }
