@@ -526,7 +526,7 @@ public class ElementManager : MonoBehaviour
         for (int i = 0; i < wallManagers.Length; i++)
         {
             int temp = wallManagers[i].CheckWalls(direction);
-            if (temp < minDistance) { minDistance = (float)temp; }
+            if (temp < minDistance) { minDistance = temp; }
         }
         return (int)minDistance;
     }
@@ -537,7 +537,7 @@ public class ElementManager : MonoBehaviour
         for (int i = 0; i < pinManagers.Length; i++)
         {
             int temp = pinManagers[i].Check(direction);
-            if (temp < minDistance) { minDistance = (float)temp; }
+            if (temp < minDistance) { minDistance = temp; }
         }
         return (int)minDistance;
     }
