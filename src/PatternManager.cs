@@ -43,7 +43,7 @@ public class PatternManager : MonoBehaviour
             if (patternCheckers[i].GetNumberOfPatternConnectors() == 1 && patternCheckers[i].IsInClosedPattern() && !patternCheckers[i].IsChecked())
             {
                 patternCheckers[i].AddPatternNumber();
-                // Each walk ends by parsing its digits into patterns, so one entry per open-ended
+                // Each walk ends by storing its digits in patterns, so one entry per open-ended
                 // path.
                 patternCheckers[i].CheckNext();
             }
